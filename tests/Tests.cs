@@ -125,6 +125,12 @@ namespace RENROVEL.Tests
         }
 
         [Fact]
+        public void ScannerButtonScansTheCard()
+        {
+            Assert.Contains("|ID:D1234567", ScanAndServe("id.txt", form.PollScannerButton)[1]);
+        }
+
+        [Fact]
         public void RefusedLicenceKeepsScanningOff()
         {
             var scanButtons = form.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Skip(1);

@@ -43,7 +43,11 @@ namespace RENROVEL
             if (!licensed)
             {
                 statusLabel.Text = "The scanner licence was refused: scanning is off.";
+                return;
             }
+            var buttonTimer = new Timer { Interval = 500 };
+            buttonTimer.Tick += (sender, e) => PollScannerButton();
+            buttonTimer.Start();
         }
 
         private Button AddButton(string text, Action click)
@@ -110,6 +114,19 @@ namespace RENROVEL
             };
             Publish(fields, true, "", idData.State, passport.PassPassportNum_NON_MRZ);
             statusLabel.Text = "Passport scanned.";
+        }
+
+        /// <summary>
+        /// A press on the scanner's button with a card in the tray brings the window back and scans
+        /// the card.
+        /// </summary>
+        public void PollScannerButton()
+        {
+            if (scanner.PressedButton == 1 && scanner.PaperInTray == 1)
+            {
+                this.Restore();
+                ScanId();
+            }
         }
 
         public void Calibrate()
