@@ -7,7 +7,7 @@ namespace System.Windows.Forms
         private const uint SW_RESTORE = 9;
 
         [DllImport("user32.dll")]
-        static extern int ShowWindow(System.IntPtr hWnd, uint Msg);
+        static extern int ShowWindow(IntPtr hWnd, uint nCmdShow);
 
         /// <summary>
         /// SW_RESTORE brings a minimized or maximized form back to its previous size and position.
