@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using RENROVEL;
-using System.Linq;
 
 namespace RENROVEL
 {
@@ -57,11 +55,10 @@ namespace RENROVEL
         byte[] COMbuff = new byte[1500];
         public Dictionary<string, string> PDF417Process(byte[] input)
         {
-            int ret = -1;
             // The unlocked bytes in COMbuff are what Parse417 reads, and its static fields are
             // read only after it returns.
             UfComScan.UfComInfo.UnlockPDF(input, out COMbuff);
-            ret = PDFDLL.Barcode.Parse417(COMbuff);
+            int ret = PDFDLL.Barcode.Parse417(COMbuff);
             Dictionary<string, string> res = new Dictionary<string, string>();
 
             res.Add("State", PDFDLL.Barcode.State_DL);
@@ -129,7 +126,7 @@ namespace RENROVEL
         /// </summary>
         public byte[] StrToByteArray(string str)
         {
-            System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
+            ASCIIEncoding encoding = new ASCIIEncoding();
             return encoding.GetBytes(str);
         }
 
@@ -143,7 +140,7 @@ namespace RENROVEL
             byte[] buffer = new byte[s.Length / 2];
             for (int i = 0; i < s.Length; i += 2)
             {
-                buffer[i / 2] = (byte)Convert.ToByte(s.Substring(i, 2), 16);
+                buffer[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
             }
             return buffer;
         }
