@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace RENROVEL
@@ -79,9 +78,7 @@ namespace RENROVEL
 
             double similarity = editDistance / maxLen;
 
-            int matchPercentage = (int)(((1 - similarity) * 100));
-
-            return matchPercentage;
+            return (int)((1 - similarity) * 100);
         }
 
         /// <summary>
@@ -90,9 +87,7 @@ namespace RENROVEL
         public static string FormatString(string str)
         {
             Regex rgx = new Regex("[^a-zA-Z0-9]");
-            str = rgx.Replace(str, "");
-
-            return str;
+            return rgx.Replace(str, "");
         }
     }
 }
