@@ -1,7 +1,3 @@
-using System;
-using System.ServiceModel;
-using System.ServiceModel.Web;
-
 namespace RENROVEL.WCF
 {
     public class Service : IService
